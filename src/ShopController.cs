@@ -1,0 +1,71 @@
+using UnityEngine;
+using System.Linq;
+
+public class ShopController : Singleton<ShopController> {
+    GameObject shopUI;
+
+    public void OpenMenu() {
+        if (shopUI == null) {
+            // The prefab is loaded and instantiated only on the first open; later opens reuse the
+            // same instance by reactivating it.
+            shopUI = Instantiate(Resources.Load("Prefabs/ShopUI", typeof(GameObject))) as GameObject;
+        } else {
+            shopUI.SetActive(true);
+        }
+        // The waiting panel is shown before the sub-panels are reset below, so the line after
+        // ShopPanel.OpenMenu hides it again straight away.
+        OnShopOpen();
+        Singleton<ShopPanel>.Instance.OpenMenu();
+        Singleton<ShopPanel>.Instance.waitingRequest.SetActive(false);
+        Singleton<ShopPanel>.Instance.restorePanel.SetActive(false);
+        Singleton<ShopPanel>.Instance.PurchaseInformationPanel.SetActive(false);
+    }
+
+    public void CloseMenu() {
+        OnShopClose();
+        // Throws if called before OpenMenu has ever run, because shopUI is still null.
+        shopUI.SetActive(false);
+    }
+
+    bool m_productRequestFinished = false;
+
+    #region Button_Manager
+    public void BuySelectedItem(int whichItem) {
+    }
+    #endregion
+
+    #region Informations panel
+    private void ShowWaitingPanel(string reason) {
+        Singleton<ShopPanel>.Instance.SetWaitingInformationReason(reason);
+        Singleton<ShopPanel>.Instance.waitingRequest.SetActive(true);
+    }
+
+    private void HideWaitingPanel() {
+        Singleton<ShopPanel>.Instance.waitingRequest.SetActive(false);
+    }
+    private void ShowInformationPanel(string reason) {
+        Singleton<ShopPanel>.Instance.SetPurchaseInformationReason(reason);
+        Singleton<ShopPanel>.Instance.OpenPanelInformation();
+    }
+    #endregion
+
+    #region Shop_Controller
+    public void RequestBillingProducts() {
+        ShowWaitingPanel("Search informations from server ...");
+    }
+
+    void OnShopOpen() {
+        RequestBillingProducts();
+    }
+
+    void OnShopClose() {
+
+    }
+
+
+    void AddKeys(int numberK) {
+        // A negative numberK takes keys away; nothing here stops the total from going below zero.
+        Singleton<InfoPlayer>.Instance.SetNumberKeys(Singleton<InfoPlayer>.Instance.GetNumberKeys() + numberK);
+    }
+    #endregion
+}

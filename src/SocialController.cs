@@ -1,0 +1,24 @@
+using UnityEngine;
+public class SocialController : Singleton<SocialController> {
+
+    private string leaderBoardGuridoID = "guridoScore";
+
+    public GameObject socialUI;
+
+    public void OpenMenu() {
+        if (socialUI == null) {
+            // Instantiated only once and reactivated afterwards; ThemaPanel reads socialUI to hide
+            // it and then restore its earlier state.
+            socialUI = Instantiate(Resources.Load("Prefabs/SocialUI", typeof(GameObject))) as GameObject;
+        } else {
+            socialUI.SetActive(true);
+        }
+    }
+
+    public void CloseMenu() {
+        socialUI.SetActive(false);
+    }
+
+    public void RateMyApp() {
+    }
+}
