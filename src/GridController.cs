@@ -93,7 +93,7 @@ public class GridController : GLMonoBehaviour
         RectPoint closestPointItemGrid = _gridManager.itemMap[worldPointItemGrid];
 
         // An empty item slot cannot be picked up.
-        if (_gridManager.itemGrid.Contains(closestPointItemGrid) && _gridManager.actualItem != BlockPatterns.ItemsType.None)
+        if (_gridManager.itemGrid.Contains(closestPointItemGrid) && _gridManager.actualItem != BlockPatterns.ItemsType.Nothing)
         {
             screenIsTouch = true;
             _gridManager.rootItemGrid.transform.DOScale(_gridManager.rootMainGrid.transform.localScale, 0.1f);
@@ -470,7 +470,7 @@ public class GridController : GLMonoBehaviour
         Singleton<SoundManager>.Instance.PlaySingle(_gameManager._puzzleSoundRef.destroyBlockCell);
 
         //create bomb for next spawn
-        if (_gridManager.actualItem == BlockPatterns.ItemsType.None)
+        if (_gridManager.actualItem == BlockPatterns.ItemsType.Nothing)
         {
             int itemTotal = System.Enum.GetValues(typeof(BlockPatterns.ItemsType)).Length;
 

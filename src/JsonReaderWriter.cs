@@ -57,14 +57,13 @@ public class JsonReaderWriter {
     }
 	
 	/// <summary>
-	/// Reads from persistentDataPath, while SaveContents writes under CurrentDirectory, so the two
-	/// paths differ on most platforms.
+	/// Reads the file that SaveContents writes under CurrentDirectory.
 	/// </summary>
 	public string ReadContents()
 	{    
 		string returnString = "";
 		
-		using (FileStream stream = new FileStream(Application.persistentDataPath + FILE_PATH, FileMode.Open))
+		using (FileStream stream = new FileStream(System.Environment.CurrentDirectory + FILE_PATH, FileMode.Open))
 		{
 			// BinaryReader.ReadString expects the length-prefixed form that
 			// BinaryWriter.Write(string) produces.

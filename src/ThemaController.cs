@@ -153,8 +153,8 @@ public class ThemaController : Singleton<ThemaController> {
 
     public void LoadSavingThema() {
         InitMasterData();
-        // Always loads theme 14 and ignores the saved theme id; this throws if no theme has id 14.
-        actualThema = _themaMasterData.Find(x => x.id == 14);
+        // Loads the saved theme id, 14 when none is saved.
+        actualThema = _themaMasterData.Find(x => x.id == Singleton<InfoPlayer>.Instance.GetSavingThema());
         ChangeThema(actualThema);
     }
 

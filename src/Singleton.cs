@@ -1,0 +1,26 @@
+using UnityEngine;
+
+/// <summary>
+/// Base of the controllers and panels. Instance is the live T in the scene, or a new GameObject
+/// holding one when there is none.
+/// </summary>
+public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
+{
+	static T _instance;
+
+	public static T Instance
+	{
+		get
+		{
+			if (_instance == null)
+			{
+				_instance = FindObjectOfType<T>();
+				if (_instance == null)
+				{
+					_instance = new GameObject(typeof(T).Name).AddComponent<T>();
+				}
+			}
+			return _instance;
+		}
+	}
+}
