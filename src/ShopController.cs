@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Linq;
+using Billing;
 
 public class ShopController : Singleton<ShopController> {
     GameObject shopUI;
@@ -29,10 +30,45 @@ public class ShopController : Singleton<ShopController> {
 
     bool m_productRequestFinished = false;
 
+    // The products that the shop's buttons name by number: three key packs, then the golden key.
+    string[] productIds = { "keys_1", "keys_5", "keys_15", "golden_key" };
+    int[] productKeys = { 1, 5, 15, 0 };
+    const int GOLDEN_KEY_ITEM = 3;
+
     #region Button_Manager
     public void BuySelectedItem(int whichItem) {
+        Store.Purchase(productIds[whichItem], OnPurchaseResult);
+    }
+
+    public void RestorePurchases() {
+        Store.Restore(OnRestoreResult);
     }
     #endregion
+
+    void OnPurchaseResult(string productId, bool paid) {
+        if (!paid) {
+            ShowInformationPanel("The purchase did not go through. Nothing was bought.");
+            return;
+        }
+        int whichItem = System.Array.IndexOf(productIds, productId);
+        if (whichItem == GOLDEN_KEY_ITEM) {
+            Singleton<InfoPlayer>.Instance.SetGoldenKey(true);
+            ShowInformationPanel("You own the golden key: every skin can be unlocked.");
+        } else {
+            AddKeys(productKeys[whichItem]);
+            ShowInformationPanel("Thank you! " + productKeys[whichItem] + " keys added.");
+        }
+    }
+
+    void OnRestoreResult(string[] restoredIds) {
+        // Key packs are spent once bought, so only the golden key comes back.
+        if (!restoredIds.Contains(productIds[GOLDEN_KEY_ITEM])) {
+            ShowInformationPanel("No purchase to restore.");
+            return;
+        }
+        Singleton<InfoPlayer>.Instance.SetGoldenKey(true);
+        ShowInformationPanel("Your golden key is restored.");
+    }
 
     #region Informations panel
     private void ShowWaitingPanel(string reason) {

@@ -73,6 +73,8 @@ public class ShopPanel : Singleton<ShopPanel> {
     #endregion
 
     public void RestorePurchase() {
+        ClosePanelRestore();
+        Singleton<ShopController>.Instance.RestorePurchases();
     }
 
     public void BuyThisItem(int itemNumber) {

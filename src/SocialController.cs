@@ -2,6 +2,7 @@ using UnityEngine;
 public class SocialController : Singleton<SocialController> {
 
     private string leaderBoardGuridoID = "guridoScore";
+    private string storePageURL = "market://details?id=com.blockpuzzle.game";
 
     public GameObject socialUI;
 
@@ -20,5 +21,14 @@ public class SocialController : Singleton<SocialController> {
     }
 
     public void RateMyApp() {
+        Application.OpenURL(storePageURL);
+    }
+
+    /// <summary>
+    /// Reports the best score to the leaderboard, then shows the leaderboard.
+    /// </summary>
+    public void ShowLeaderBoard() {
+        Social.ReportScore(Singleton<InfoPlayer>.Instance.GetBestScore(), leaderBoardGuridoID, success => { });
+        Social.ShowLeaderboardUI();
     }
 }

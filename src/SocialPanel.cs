@@ -21,9 +21,21 @@ public class SocialPanel : Singleton<SocialPanel> {
     }
 
     public void ActiveShare() {
+        string message = "My best score is " + InfoPlayer.Instance.GetBestScore() + " points. Can you beat it?";
+        Application.OpenURL("https://twitter.com/intent/tweet?text=" + System.Uri.EscapeDataString(message));
     }
 
+    /// <summary>
+    /// Signs in first; without a signed-in player the rank button is hidden.
+    /// </summary>
     public void ActiveLeaderBoard() {
+        Social.localUser.Authenticate(success => {
+            if (success) {
+                Singleton<SocialController>.Instance.ShowLeaderBoard();
+            } else {
+                DeactiveRankButton();
+            }
+        });
     }
 
     public void DeactiveRankButton() {
