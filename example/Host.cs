@@ -91,13 +91,13 @@ public static class Host
 		}
 		foreach (Text text in All<Text>().Where(t => t.enabled && t.text != ""))
 			s.Append(text.name + ": " + text.text + "\n");
-		s.Append("buttons: " + string.Join(" ", Buttons().Select(b => "[" + b.label + (b.button.interactable ? "" : " (off)") + (b.button.image != null && b.button.image.sprite != null ? " " + b.button.image.sprite.name : "") + "]")) + "\n");
 		foreach (AudioSource source in All<AudioSource>())
 		{
 			heard.TryGetValue(source, out int count);
 			if (source.playCount != count) s.Append("sound " + source.lastPlayed.name + " (volume " + source.volume + ")\n");
 			heard[source] = source.playCount;
 		}
+		s.Append("buttons: " + string.Join(" ", Buttons().Select(b => "[" + b.label + (b.button.interactable ? "" : " (off)") + (b.button.image != null && b.button.image.sprite != null ? " " + b.button.image.sprite.name : "") + "]")) + "\n");
 		return s.ToString();
 	}
 

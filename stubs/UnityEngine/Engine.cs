@@ -24,7 +24,6 @@ namespace UnityEngine
 		{
 			SceneManagement.SceneManager.LoadPending();
 			frameCount++;
-			Time.deltaTime = timeStep;
 			Time.time = (float)(frameCount * (double)timeStep);
 
 			List<MonoBehaviour> live = Behaviours();
@@ -131,6 +130,5 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float time;
-		public static float deltaTime;
 	}
 }

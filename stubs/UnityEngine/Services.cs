@@ -12,7 +12,6 @@ namespace UnityEngine
 	{
 		public static string persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "BlockPuzzle");
 
-		[Obsolete("Use SceneManager.LoadScene")]
 		public static void LoadLevel(int index) { SceneManagement.SceneManager.LoadScene(index); }
 
 		/// <summary>No browser or store here: the address is logged.</summary>
@@ -113,7 +112,7 @@ namespace UnityEngine
 
 		public Ray ScreenPointToRay(Vector3 screen)
 		{
-			return new Ray { origin = ScreenToWorldPoint(screen), direction = new Vector3(0, 0, 1) };
+			return new Ray { origin = ScreenToWorldPoint(screen) };
 		}
 	}
 
