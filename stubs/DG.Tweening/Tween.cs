@@ -21,7 +21,7 @@ namespace DG.Tweening
 		internal Action<Vector4> setter;
 		internal Vector4 start, end;
 		internal float duration, elapsed;
-		internal bool begun, isFrom;
+		internal bool begun;
 		int loops = 1;
 		LoopType loopType;
 		Ease ease;
@@ -36,7 +36,6 @@ namespace DG.Tweening
 		/// <summary>The given end value becomes the start, set at once; the current value becomes the end.</summary>
 		public Tween From()
 		{
-			isFrom = true;
 			begun = true;
 			start = end;
 			end = getter();
@@ -121,7 +120,7 @@ namespace DG.Tweening
 
 		public static Sequence Sequence()
 		{
-			var s = new Sequence { target = null, getter = () => new Vector4(), setter = v => { } };
+			var s = new Sequence();
 			running.Add(s);
 			return s;
 		}
