@@ -142,6 +142,10 @@ public class MenuTests : GameTest
 		Assert.Equal(0, SoundManager.Instance.musicSource.volume);
 		Assert.Contains("[btnMusic MusicOn]", Host.Run("click btnMusic"));
 		Assert.Equal(1, SoundManager.Instance.musicSource.volume);
+		string closed = Host.Run("click btnCloseSound");
+		Assert.DoesNotContain("txtTitle: Sound", closed);
+		Assert.Contains("txtTitle: Options", closed);
+		Assert.Contains("txtTitle: Sound", Host.Run("click btnSound"));
 
 		Play();
 		Host.Run("click Options");

@@ -37,7 +37,8 @@ namespace UnityEngine.UI
 			{
 				foreach (var (target, method, arg) in persistent.ToList())
 				{
-					try { method.Invoke(target, arg == null ? null : new[] { arg }); }
+					Object receiver = target ?? GameObject.ActiveObjects().SelectMany(g => g.components).First(c => method.ReflectedType.IsInstanceOfType(c));
+					try { method.Invoke(receiver, arg == null ? null : new[] { arg }); }
 					catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
 				}
 				foreach (Action call in listeners.ToList()) call();
@@ -47,7 +48,7 @@ namespace UnityEngine.UI
 			{
 				var copy = new ButtonClickedEvent();
 				foreach (var (target, method, arg) in persistent)
-					copy.persistent.Add((map.TryGetValue(target, out Object t) ? t : target, method, arg));
+					copy.persistent.Add((target != null && map.TryGetValue(target, out Object t) ? t : target, method, arg));
 				return copy;
 			}
 		}
