@@ -193,7 +193,7 @@ public class GridManager : GLMonoBehaviour
                 if (currentPattern[i][j] > 0)
                 {
                     // Colours come from index 2 up to Length - 2, which keeps the last colour out.
-                    // With 8 colours, indices 2 to 6 are possible.
+                    // allCellColors always holds 7 colours, so indices 2 to 5; item (6) is never dealt.
                     colorCellNum = UnityEngine.Random.Range(2, ThemaController.Instance.allCellColors.Length - 1);
                     RectPoint blockPoint = new RectPoint(i, j);
 
