@@ -354,7 +354,7 @@ public class GridController : GLMonoBehaviour
                     {
                         // Range 1 with cost 1 per step and no blocking, so the area is the
                         // neighbours within one step. BigBomb uses 2.
-                        var validPoints = Algorithms.GetPointsInRange(_gridManager.mainGrid, validCell, (CheckBomb) => true, (p, q) => 1, 1);
+                        var validPoints = Algorithms.GetPointsInRange(_gridManager.mainGrid, validCell, (point) => true, (p, q) => 1, 1);
                         validCellToDestroy.AddRange(validPoints);
                     }
                 }
@@ -366,7 +366,7 @@ public class GridController : GLMonoBehaviour
                     // would add little.
                     if (!validCellToDestroy.Contains(validCell))
                     {
-                        var validPoints = Algorithms.GetPointsInRange(_gridManager.mainGrid, validCell, (CheckBomb) => true, (p, q) => 1, 2);
+                        var validPoints = Algorithms.GetPointsInRange(_gridManager.mainGrid, validCell, (point) => true, (p, q) => 1, 2);
                         validCellToDestroy.AddRange(validPoints);
                     }
                 }
@@ -567,20 +567,20 @@ public class GridController : GLMonoBehaviour
     void DestroyMatchedCells(IEnumerable<RectPoint> connectedSet)
     {
         int spawnCount = 0;
-        foreach (var posi in connectedSet)
+        foreach (var point in connectedSet)
         {
-            PuzzleCell asd = _gridManager.mainGrid[posi];
+            PuzzleCell cell = _gridManager.mainGrid[point];
 
-            if (asd != null)
+            if (cell != null)
             {
-                var newCell = effectCell.Spawn(asd.transform.position, Quaternion.identity);
+                var newCell = effectCell.Spawn(cell.transform.position, Quaternion.identity);
                 // spawnCount is passed as the effect's order index for each destroyed cell.
-                newCell.GetComponent<EffectCell>().Active(asd.Color, asd.GetComponentInChildren<SpriteRenderer>().sprite, spawnCount);
+                newCell.GetComponent<EffectCell>().Active(cell.Color, cell.GetComponentInChildren<SpriteRenderer>().sprite, spawnCount);
 
                 spawnCount++;
 
                 // Colour 1 marks the cell empty again, so it can be placed on.
-                _gridManager.InitCell(asd, 1, true);
+                _gridManager.InitCell(cell, 1, true);
             }
 
         }

@@ -153,7 +153,7 @@ public class ThemaController : Singleton<ThemaController> {
 
     public void LoadSavingThema() {
         InitMasterData();
-        // Loads the saved theme id, 14 when none is saved.
+        // Loads the saved theme id, DEFAULT_THEMA when none is saved.
         actualThema = _themaMasterData.Find(x => x.id == Singleton<InfoPlayer>.Instance.GetSavingThema());
         ChangeThema(actualThema);
     }
@@ -188,8 +188,8 @@ public class ThemaController : Singleton<ThemaController> {
     private void CheckVisibleThema() {
         //get the thema visible who are saving
         int[] themaActive = Singleton<InfoPlayer>.Instance.GetAvailableThema();
-        for (int _id = 0; _id < themaActive.Length; _id++) {
-            int idThema = themaActive[_id];
+        for (int i = 0; i < themaActive.Length; i++) {
+            int idThema = themaActive[i];
             // Throws if a saved id has no matching theme in the master data.
             _themaMasterData.FirstOrDefault(x => x.id == idThema).visible = true;
         }
@@ -202,11 +202,11 @@ public class ThemaController : Singleton<ThemaController> {
     }
 
     void SaveUnlockThema(int themaId) {
-        List<int> AT = Singleton<InfoPlayer>.Instance.GetAvailableThema().ToList();
-        AT.Add(themaId);
+        List<int> availableThema = Singleton<InfoPlayer>.Instance.GetAvailableThema().ToList();
+        availableThema.Add(themaId);
         // The id is appended without checking for duplicates; callers check
         // CheckIfThisThemaIsUnlocked first.
-        Singleton<InfoPlayer>.Instance.SetAvailableThema(AT.ToArray());
+        Singleton<InfoPlayer>.Instance.SetAvailableThema(availableThema.ToArray());
     }
 
     public void CheckScoreToUnlockSkin() {
