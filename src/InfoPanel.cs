@@ -2,9 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 
-using UnityEngine;
-using System.Collections;
-using UnityEngine.UI;
 using DG.Tweening;
 
 using System.Xml.Serialization;
